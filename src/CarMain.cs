@@ -50,7 +50,7 @@ public class CarMain : MonoBehaviour
     /// <summary>
     /// Valid only after SelectCar has run in Start.
     /// </summary>
-    public CarControl getSelectedCar() { return Cars[m_currentCar]; }
+    public CarControl getSelectedCar() { return m_Car; }
     public CameraControl MainCamera;
     public Light MainLight;
     public bool reverseRequiresStop = true;
