@@ -434,13 +434,13 @@ public class CarMain : MonoBehaviour
                     Debug.Log("start time " + startTime);
                     Debug.Log("elapsed time " + elapsedtime);
 
-                    // A lower time earns more stars; a time exactly equal to threestartime gets
-                    // one star.
+                    // A lower time earns more stars: under threestartime three, under twostartime
+                    // two, otherwise one.
                     if (elapsedtime < threestartime)
                     {
                         GUI.DrawTexture(new Rect(originalWidth / 2 - 159, originalHeight / 2 - 190, 300, 80), threeStarGUI);
                     }
-                    else if (elapsedtime < twostartime && elapsedtime > threestartime)
+                    else if (elapsedtime < twostartime)
                     {
                         GUI.DrawTexture(new Rect(originalWidth / 2 - 159, originalHeight / 2 - 190, 300, 80), twoStarGUI);
                     }
