@@ -30,7 +30,7 @@ namespace UnityEngine
     {
         /// The current scene; the host starts a new one on a level load.
         public static List<GameObject> scene = new List<GameObject>();
-        public List<Component> components = new List<Component>();
+        List<Component> components = new List<Component>();
 
         public GameObject(string name)
         {

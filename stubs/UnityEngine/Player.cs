@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum TouchPhase
     {
-        Began, Moved, Stationary, Ended, Canceled
+        Began, Moved, Stationary, Ended
     }
 
     public enum KeyCode
