@@ -28,7 +28,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        /// The current scene; the host starts a new one on a level load.
+        /// The current scene's objects; the host destroys them all on a level load.
         public static List<GameObject> scene = new List<GameObject>();
         List<Component> components = new List<Component>();
 
