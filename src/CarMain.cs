@@ -84,6 +84,8 @@ public class CarMain : MonoBehaviour
     public GUIStyle textshown;
     public string s;
     private bool m_bBrakeRelease;
+    private int m_AcceleratorFinger;
+    private int m_BrakeFinger;
     public void Awake()
     {
         // The interstitial is requested here so it can be loaded before pause or result screens
@@ -134,13 +136,15 @@ public class CarMain : MonoBehaviour
                 {
 
                     // A pedal counts as pressed only once a touch is Stationary on it; Began and
-                    // Moved frames leave the value unchanged.
+                    // Moved frames leave the value unchanged. It is released when the finger that
+                    // pressed it ends or is canceled, wherever it lifts.
                     if (t.phase == TouchPhase.Stationary && accelerator.HitTest(t.position))
                     {
                         accelerator.texture = btn_accelerator[1];
                         forwardValue = 1;
+                        m_AcceleratorFinger = t.fingerId;
                     }
-                    else if (t.phase == TouchPhase.Ended && accelerator.HitTest(t.position))
+                    else if ((t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) && t.fingerId == m_AcceleratorFinger)
                     {
                         accelerator.texture = btn_accelerator[0];
                         forwardValue = 0;
@@ -149,8 +153,9 @@ public class CarMain : MonoBehaviour
                     {
                         brake.texture = btn_brake[1];
                         reverseValue = 1;
+                        m_BrakeFinger = t.fingerId;
                     }
-                    else if (t.phase == TouchPhase.Ended && brake.HitTest(t.position))
+                    else if ((t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) && t.fingerId == m_BrakeFinger)
                     {
                         brake.texture = btn_brake[0];
                         reverseValue = 0;

@@ -55,7 +55,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void TouchPedals_StationaryPresses_BeganPressesNothing_EndedReleases()
+    public void TouchPedals_StationaryPresses_BeganPressesNothing_EndedOrCanceledAnywhereReleases()
     {
         Player player = Started();
         player.Do("touch began 950 70");
@@ -66,6 +66,13 @@ public class LevelTests
         Assert.Equal((1f, 1f), (CarMain.forwardValue, CarMain.reverseValue));
         player.Do("touch ended 950 70");
         Assert.Equal(("btn_accelerator0", 0f), (player.main.accelerator.texture.name, CarMain.forwardValue));
+        player.Do("touch stationary 950 70");
+        player.Do("touch moved 600 300");
+        player.Do("touch ended 600 300");
+        Assert.Equal(("btn_accelerator0", 0f), (player.main.accelerator.texture.name, CarMain.forwardValue));
+        player.Do("touch stationary 50 70");
+        player.Do("touch canceled 50 70");
+        Assert.Equal(("btn_brake0", 0f), (player.main.brake.texture.name, CarMain.reverseValue));
     }
 
     [Fact]

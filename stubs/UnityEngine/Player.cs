@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum TouchPhase
     {
-        Began, Moved, Stationary, Ended
+        Began, Moved, Stationary, Ended, Canceled
     }
 
     public enum KeyCode
@@ -16,6 +16,7 @@ namespace UnityEngine
 
     public struct Touch
     {
+        public int fingerId;
         public TouchPhase phase;
         /// Screen pixels from the bottom left.
         public Vector2 position;
