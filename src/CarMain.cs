@@ -5,8 +5,8 @@ using System.Collections;
 [Serializable]
 public class CarMain : MonoBehaviour
 {
-    public float originalWidth = (float)1024;
-    public float originalHeight = (float)768;
+    public float originalWidth = 1024;
+    public float originalHeight = 768;
     public Vector3 scale;
     public int savedlevel = 1;
     public int level;
